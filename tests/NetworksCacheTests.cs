@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Net.NetworkInformation;
+using System.Runtime.InteropServices;
 using System.Threading;
 
 using Intel.Mobile.WiMAXCU.Common;
@@ -13,6 +15,14 @@ namespace Intel.Mobile.WiMAXCU.ServicePublisher.Tests
 {
    public class NetworksCacheTests
    {
+      // The WiMAX SDK stand-in's way of setting the link status that the radio would report.
+      [DllImport("wmxSDK")]
+      static extern void SetLinkStatusEx(ref WIMAX_API_LINK_STATUS_INFO_EX linkStatus);
+      [DllImport("wmxSDK", EntryPoint = "SetLinkStatusEx")]
+      static extern void ClearLinkStatusEx(IntPtr none);
+
+
+
       internal static WiMAXNetwork Network(uint nspId, string nspName, string ipAddress)
       {
          WiMAXNetwork network = new WiMAXNetwork { NSPId = nspId, NSPName = nspName };
@@ -122,6 +132,45 @@ namespace Intel.Mobile.WiMAXCU.ServicePublisher.Tests
          {
             WiMAXSP.Singleton.OnIPAddressCouldNotBeAcquired -= onCouldNotBeAcquired;
          }
+      }
+
+
+
+      [Fact]
+      public void CheckForPropertyChangesToConnectedNetworkPollsTheAddressThenTheLink()
+      {
+         NetworkInterface adapter = AdapterInfoTests.AdaptersWithIPv4()[0];
+         AdaptersCache.UpdateAdapter(new WiMAXAdapter { MACAddress = AdapterInfoTests.MacAddress(adapter) });
+         WiMAXNetwork connected = Network(1, "A", null);
+         WIMAX_API_DEVICE_ID deviceId = new WIMAX_API_DEVICE_ID();
+         int raised = 0;
+         Action onCouldNotBeAcquired = () => raised++;
+         TimerSettings.NetworksCache_IpAddressGiveUpTimer_DueTime = 300;
+         WiMAXSP.Singleton.OnIPAddressCouldNotBeAcquired += onCouldNotBeAcquired;
+         try
+         {
+            NetworksCache.RefreshConnected(connected);
+            Assert.True(NetworksCache.CheckForPropertyChangesToConnectedNetwork(deviceId));
+            Assert.Contains(connected.Connection.IPv4Address, AdapterInfoTests.IPv4Addresses(adapter));
+            Thread.Sleep(1000);
+            Assert.Equal(0, raised);
+         }
+         finally
+         {
+            WiMAXSP.Singleton.OnIPAddressCouldNotBeAcquired -= onCouldNotBeAcquired;
+         }
+
+         WIMAX_API_LINK_STATUS_INFO_EX linkStatus = new WIMAX_API_LINK_STATUS_INFO_EX { linkQuality = 45, RSSI = 0x30, CINR = 0x20 };
+         SetLinkStatusEx(ref linkStatus);
+         Assert.True(NetworksCache.CheckForPropertyChangesToConnectedNetwork(deviceId));
+         Assert.Equal(SIGNAL_BARS.SIGNAL_BARS_THREE, connected.SignalBars);
+         Assert.Equal(0x30, connected.RSSI);
+         Assert.Equal(0x20u, connected.CINR);
+         Assert.False(NetworksCache.CheckForPropertyChangesToConnectedNetwork(deviceId));
+
+         // With no link the SDK fails, and the link values it would zero are not reported.
+         ClearLinkStatusEx(IntPtr.Zero);
+         Assert.False(NetworksCache.CheckForPropertyChangesToConnectedNetwork(deviceId));
       }
    }
 }
