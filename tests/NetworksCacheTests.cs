@@ -23,7 +23,7 @@ namespace Intel.Mobile.WiMAXCU.ServicePublisher.Tests
 
 
 
-      internal static WiMAXNetwork Network(uint nspId, string nspName, string ipAddress)
+      private static WiMAXNetwork Network(uint nspId, string nspName, string ipAddress)
       {
          WiMAXNetwork network = new WiMAXNetwork { NSPId = nspId, NSPName = nspName };
          network.Connection.IPv4Address = ipAddress;
