@@ -7,8 +7,8 @@ namespace Intel.Mobile.WiMAXCU.ServicePublisher
 {
    /// <summary>
    /// Holds the networks last reported to the UI plus which of them is connected. All state is
-   /// static and shared by every caller, and nothing here locks, including against the give-up
-   /// timer's callback thread.
+   /// static and shared by every caller. Only the give-up timer's start, stop and tick lock against
+   /// one another; the caches themselves are not locked.
    /// </summary>
    internal static class NetworksCache
    {
@@ -225,14 +225,17 @@ namespace Intel.Mobile.WiMAXCU.ServicePublisher
       /// </summary>
       private static void StartIPAddressGiveUpTimer()
       {
-         if (_timerRunning == false)
+         lock (_timerLock)
          {
-            if (_ipAddressGiveUpTimer == null)
+            if (_timerRunning == false)
             {
-               _ipAddressGiveUpTimer = new System.Threading.Timer(new System.Threading.TimerCallback(OnIPAddressGiveUpTimerTick));
+               if (_ipAddressGiveUpTimer == null)
+               {
+                  _ipAddressGiveUpTimer = new System.Threading.Timer(new System.Threading.TimerCallback(OnIPAddressGiveUpTimerTick));
+               }
+               _ipAddressGiveUpTimer.Change(TimerSettings.NetworksCache_IpAddressGiveUpTimer_DueTime, System.Threading.Timeout.Infinite);
+               _timerRunning = true;
             }
-            _ipAddressGiveUpTimer.Change(TimerSettings.NetworksCache_IpAddressGiveUpTimer_DueTime, System.Threading.Timeout.Infinite);
-            _timerRunning = true;
          }
       }
 
@@ -244,22 +247,32 @@ namespace Intel.Mobile.WiMAXCU.ServicePublisher
       /// </summary>
       public static void StopIPAddressGiveUpTimer()
       {
-         if (_ipAddressGiveUpTimer != null)
+         lock (_timerLock)
          {
-            _ipAddressGiveUpTimer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
+            if (_ipAddressGiveUpTimer != null)
+            {
+               _ipAddressGiveUpTimer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
+            }
+            _timerRunning = false;
          }
-         _timerRunning = false;
       }
 
 
 
       /// <summary>
-      /// Runs on a thread-pool thread. The event fires only if a network is still connected when
-      /// the timer expires.
+      /// Runs on a thread-pool thread. The event fires only if the timer was not stopped meanwhile and
+      /// a network is still connected when the timer expires. It is raised outside the lock.
       /// </summary>
       private static void OnIPAddressGiveUpTimerTick(object data)
       {
-         StopIPAddressGiveUpTimer();
+         lock (_timerLock)
+         {
+            if (_timerRunning == false)
+            {
+               return;
+            }
+            StopIPAddressGiveUpTimer();
+         }
          if (_connectedWmxNetwork != null)
          {
             object[] args = new object[0];
@@ -275,6 +288,7 @@ namespace Intel.Mobile.WiMAXCU.ServicePublisher
       static WiMAXNetwork _connectedWmxNetwork = null;
       static System.Threading.Timer _ipAddressGiveUpTimer = null;
       static bool _timerRunning = false;
+      static readonly object _timerLock = new object();
       #endregion Member Variables
    }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Net.NetworkInformation;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
 
@@ -121,6 +122,9 @@ namespace Intel.Mobile.WiMAXCU.ServicePublisher.Tests
             NetworksCache.RefreshConnected(Network(1, "A", null));
             NetworksCache.CheckForPropertyChangesToConnectedNetwork(Network(1, "A", "192.0.2.2"));
             Thread.Sleep(1000);
+            Assert.Equal(1, raised);
+            // A tick already dispatched to the pool when the address arrived raises nothing either.
+            typeof(NetworksCache).GetMethod("OnIPAddressGiveUpTimerTick", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { null });
             Assert.Equal(1, raised);
 
             NetworksCache.RefreshConnected(Network(1, "A", null));
