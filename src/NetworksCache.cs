@@ -37,7 +37,7 @@ namespace Intel.Mobile.WiMAXCU.ServicePublisher
          }
          // Returns the live cache list itself rather than a copy, so callers holding it see later
          // Clear and Add calls.
-         return (List<WiMAXNetwork>)_cache;
+         return _cache;
       }
 
 
@@ -67,7 +67,7 @@ namespace Intel.Mobile.WiMAXCU.ServicePublisher
                _cache.Add(nextWmxNetwork);
             }
          }
-         return (List<WiMAXNetwork>)_cache;
+         return _cache;
       }
 
 
@@ -160,8 +160,8 @@ namespace Intel.Mobile.WiMAXCU.ServicePublisher
             {
                _connectedWmxNetwork.LinkQuality = linkStatusEx.linkQuality;
                _connectedWmxNetwork.SignalBars = newSignalBars;
-               _connectedWmxNetwork.RSSI = (double)linkStatusEx.RSSI;
-               _connectedWmxNetwork.CINR = (uint)linkStatusEx.CINR;
+               _connectedWmxNetwork.RSSI = linkStatusEx.RSSI;
+               _connectedWmxNetwork.CINR = linkStatusEx.CINR;
                return true;
             }
          }
@@ -275,8 +275,7 @@ namespace Intel.Mobile.WiMAXCU.ServicePublisher
          }
          if (_connectedWmxNetwork != null)
          {
-            object[] args = new object[0];
-            Eventing.GenerateSPEvent("WiMAXSP.OnIPAddressCouldNotBeAcquired", WiMAXSP.Singleton, args);
+            Eventing.GenerateSPEvent("WiMAXSP.OnIPAddressCouldNotBeAcquired", WiMAXSP.Singleton, new object[0]);
          }
       }
       #endregion IP Address GiveUp Timer
