@@ -61,7 +61,7 @@ namespace Intel.Mobile.WiMAXCU.ServicePublisher
             // ERROR_BUFFER_OVERFLOW and sets structSize to the size it needs.
             pointer = Marshal.AllocHGlobal(new IntPtr(structSize));
             int result = GetAdaptersInfo(pointer, ref structSize);
-            if (result == ERROR_BUFFER_OVERFLOW) // ERROR_BUFFER_OVERFLOW
+            if (result == ERROR_BUFFER_OVERFLOW)
             {
                // Only one retry is made; if the list grows in between, the second call fails and
                // the error is logged.
