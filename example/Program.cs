@@ -33,24 +33,24 @@ namespace Example
          WiMAXSP.Singleton.OnIPAddressCouldNotBeAcquired += () => Console.WriteLine("event: OnIPAddressCouldNotBeAcquired");
 
          string ipAddress = AdapterInfo.GetIPv4Address(mac);
-         Console.WriteLine("J1 IPv4 address of {0}: \"{1}\"", mac, ipAddress);
+         Console.WriteLine("IPv4 address of {0}: \"{1}\"", mac, ipAddress);
 
          WiMAXAdapter adapter = new WiMAXAdapter { MACAddress = mac };
-         Console.WriteLine("J2 adapter changed: {0}, then {1}", AdaptersCache.UpdateAdapter(adapter), AdaptersCache.UpdateAdapter(adapter));
+         Console.WriteLine("adapter changed: {0}, then {1}", AdaptersCache.UpdateAdapter(adapter), AdaptersCache.UpdateAdapter(adapter));
 
          WiMAXNetwork home = new WiMAXNetwork { NSPId = 1, NSPName = "Home NSP" };
          WiMAXNetwork roaming = new WiMAXNetwork { NSPId = 2, NSPName = "Roaming NSP" };
-         Console.WriteLine("J4 networks available: {0}", NetworksCache.RefreshAvailable(new List<WiMAXNetwork> { home, roaming }).Count);
+         Console.WriteLine("networks available: {0}", NetworksCache.RefreshAvailable(new List<WiMAXNetwork> { home, roaming }).Count);
          WiMAXNetwork roamingReport = new WiMAXNetwork { NSPId = 2, NSPName = "Roaming NSP", SignalBars = SIGNAL_BARS.SIGNAL_BARS_TWO, RSSI = 40 };
          bool changed = NetworksCache.CheckForPropertyChangesToAvailableNetworks(new List<WiMAXNetwork> { roamingReport });
-         Console.WriteLine("J5 changed: {0}; {1} now has {2}, RSSI {3}", changed, roaming.NSPName, roaming.SignalBars, roaming.RSSI);
+         Console.WriteLine("available networks changed: {0}; {1} now has {2}, RSSI {3}", changed, roaming.NSPName, roaming.SignalBars, roaming.RSSI);
 
          bool giveUp = !MiscUtilities.IsValidIPAddress(ipAddress);
          if (giveUp)
          {
             TimerSettings.NetworksCache_IpAddressGiveUpTimer_DueTime = 1000;
          }
-         Console.WriteLine("J3 connected networks: {0}, {1} with no address yet", NetworksCache.RefreshConnected(home).Count, home.NSPName);
+         Console.WriteLine("connected networks: {0}, {1} with no address yet", NetworksCache.RefreshConnected(home).Count, home.NSPName);
 
          WIMAX_API_LINK_STATUS_INFO_EX linkStatus = new WIMAX_API_LINK_STATUS_INFO_EX();
          linkStatus.linkQuality = args.Length == 4 ? uint.Parse(args[1]) : 75;
@@ -60,16 +60,16 @@ namespace Example
          WIMAX_API_DEVICE_ID deviceId = new WIMAX_API_DEVICE_ID();
          while (NetworksCache.CheckForPropertyChangesToConnectedNetwork(deviceId))
          {
-            Console.WriteLine("J6 changed: address \"{0}\", {1}, RSSI {2}, CINR {3}", home.Connection.IPv4Address, home.SignalBars, home.RSSI, home.CINR);
+            Console.WriteLine("connected network polled, changed: address \"{0}\", {1}, RSSI {2}, CINR {3}", home.Connection.IPv4Address, home.SignalBars, home.RSSI, home.CINR);
          }
 
          WiMAXNetwork homeReport = new WiMAXNetwork { NSPId = 1, NSPName = "Home NSP (renamed)" };
          homeReport.Connection.IPv4Address = home.Connection.IPv4Address;
-         Console.WriteLine("J7 changed: {0}; connected network now {1}", NetworksCache.CheckForPropertyChangesToConnectedNetwork(homeReport), home.NSPName);
+         Console.WriteLine("connected network report merged, changed: {0}; now {1}", NetworksCache.CheckForPropertyChangesToConnectedNetwork(homeReport), home.NSPName);
 
          if (giveUp)
          {
-            Console.WriteLine("J8 waiting for the give-up timer");
+            Console.WriteLine("waiting for the give-up timer");
             Thread.Sleep(2 * TimerSettings.NetworksCache_IpAddressGiveUpTimer_DueTime);
          }
          return 0;
